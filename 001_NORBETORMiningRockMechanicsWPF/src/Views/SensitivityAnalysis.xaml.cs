@@ -1,0 +1,21 @@
+using System.Windows;
+using System.Windows.Controls;
+using Telerik.Windows.Controls.Input;
+using Telerik.Windows.Controls.Primitives;
+
+namespace NORBETOR.Mining.RockMechanics.WPF.Views
+{
+    /// <summary>
+    /// Interaction logic for SensitivityAnalysis.xaml
+    /// </summary>
+    public partial class SensitivityAnalysis : UserControl
+    {
+        /// <summary>
+        /// Only loads the XAML layout; any behaviour comes from the XAML and its bindings.
+        /// </summary>
+        public SensitivityAnalysis()
+        {
+            InitializeComponent();
+        }
+    }
+}
