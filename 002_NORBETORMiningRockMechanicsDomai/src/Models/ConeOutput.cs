@@ -82,7 +82,8 @@ namespace NORBETOR.Mining.RockMechanics.Domain.Models
                         OffsetY = 0,
                         BoltLength = (float)supportParameters.BoltLength,
                         BoltStrength = (float)supportParameters.BoltCapacity,
-                        BondStrength = (float)supportParameters.BondStrength
+                        BondStrength = (float)supportParameters.BondStrength,
+                        ExclusionRatio = (float)supportParameters.ExclusionRatio
                     };
                     // Metric capacity and bond strength are scaled by 0.10197162, putting them in
                     // the same weight unit as the density conversion above.
@@ -155,7 +156,7 @@ namespace NORBETOR.Mining.RockMechanics.Domain.Models
                 // steps of 0.1 can stop at 0.9.
                 for (double i = modified.SensitivityMinimum; i <= modified.SensitivityMaximum; i += modified.SensitivityStep)
                 {
-                    if (modified.SensitivityType == Sensitivity.Diameter)
+                    if (modified.SensitivityType == Sensitivity.IntersectionDiameter)
                     {
                         modified.ConeDiameter = i;
                     }
@@ -171,7 +172,7 @@ namespace NORBETOR.Mining.RockMechanics.Domain.Models
                             {
                                 supportParameters.BoltCapacity = i;
                             }
-                            if (modified.SensitivityType == Sensitivity.BondStrength)
+                            if (modified.SensitivityType == Sensitivity.BoltCellGrout)
                             {
                                 supportParameters.BondStrength = i;
                             }
@@ -338,7 +339,7 @@ namespace NORBETOR.Mining.RockMechanics.Domain.Models
             return rectangleBoundingCoords;
         }
 
-        private List<float> GetRectangleCoords(float spacing, float extent, float exclusionRatio, float offset, int center)
+        internal static List<float> GetRectangleCoords(float spacing, float extent, float exclusionRatio, float offset, int center)
         {
             List<float> coords = new List<float>();                        
             // Margin from each end of the extent; spacing 1 and ratio 0.5 over extent 4 give a
@@ -391,7 +392,7 @@ namespace NORBETOR.Mining.RockMechanics.Domain.Models
         /// Like a numeric arange: the stop value is excluded and the direction follows from start
         /// against stop, not from the sign of step.
         /// </summary>
-        private List<float> NpArange(float start, float stop, float step)
+        private static List<float> NpArange(float start, float stop, float step)
         {
             List<float> coords = new List<float>();
             if (start < stop)

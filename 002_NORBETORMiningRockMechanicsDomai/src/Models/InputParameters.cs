@@ -75,7 +75,7 @@ namespace NORBETOR.Mining.RockMechanics.Domain.Models
         /// </summary>
         public void ConvertToImperial()
         {
-            if(UnitSystem == UnitSystem.Imperial)
+            if(UnitSystem == UnitSystem.English)
             {
                 return;
             }
@@ -93,7 +93,7 @@ namespace NORBETOR.Mining.RockMechanics.Domain.Models
                 // Bond strength is force per length, so both factors apply.
                 param.BondStrength = param.BondStrength / lengthConvert / weightConvert;
             }
-            UnitSystem = UnitSystem.Imperial;
+            UnitSystem = UnitSystem.English;
         }
 
         /// <summary>

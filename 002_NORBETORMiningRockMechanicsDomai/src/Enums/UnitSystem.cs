@@ -1,0 +1,9 @@
+namespace NORBETOR.Mining.RockMechanics.Domain.Enums
+{
+    public enum UnitSystem
+    {
+        Unknown,
+        English,
+        Metric
+    }
+}
