@@ -4,6 +4,7 @@ using System.Collections.Generic;
 using System.Data;
 using System.IO;
 using System.Linq;
+using System.Text;
 
 namespace NORBETOR.Mining.Shared.WPF.DataImporter
 {
@@ -17,8 +18,7 @@ namespace NORBETOR.Mining.Shared.WPF.DataImporter
 
         /// <summary>
         /// Lazy: nothing is read until the result is enumerated, and the whole sheet is loaded into
-        /// memory at that point. StartRow is 1-based, so StartRow 3 skips the first two table rows
-        /// here.
+        /// memory at that point. The reader has already left out the rows before StartRow.
         /// </summary>
         public static IEnumerable<T> DoImport<T>(string fileName,
                                                  Mapping mapping,
@@ -26,9 +26,7 @@ namespace NORBETOR.Mining.Shared.WPF.DataImporter
         {
             DataTable dataTable = Read(fileName, mapping);
 
-            // Rows before StartRow are dropped again here after the reader's own filtering, so a
-            // StartRow above 1 trims rows on both passes.
-            foreach (DataRow row in dataTable.AsEnumerable().Skip(mapping.StartRow - 1))
+            foreach (DataRow row in dataTable.AsEnumerable())
             {
                 yield return rowMap(row);
             }
@@ -190,6 +188,7 @@ namespace NORBETOR.Mining.Shared.WPF.DataImporter
         private static IExcelDataReader GetReader(string fileName, 
                                                   FileStream stream)
         {
+            Encoding.RegisterProvider(CodePagesEncodingProvider.Instance);
             if (IsCSV(fileName))
             {
                 return ExcelReaderFactory.CreateCsvReader(stream, null);
