@@ -113,7 +113,7 @@ namespace NORBETOR.Mining.RockMechanics.WPF.ViewModels
         /// </summary>
         public bool IsConeCalculationMethod
         {
-            get { return CalculationMethod == CalculationMethod.Cone; }
+            get { return CalculationMethod == CalculationMethod.ConeSupport; }
         }
 
         /// <summary>
@@ -121,7 +121,7 @@ namespace NORBETOR.Mining.RockMechanics.WPF.ViewModels
         /// </summary>
         public bool IsSpanCalculationMethod
         {
-            get { return (CalculationMethod == CalculationMethod.Span) || (CalculationMethod == CalculationMethod.SpanWithSelfWeightOfRock); }
+            get { return (CalculationMethod == CalculationMethod.OneHalfSpanWedge) || (CalculationMethod == CalculationMethod.OneThirdSpanBlock); }
         }
 
         public CalculationMethod CalculationMethod
@@ -339,7 +339,7 @@ namespace NORBETOR.Mining.RockMechanics.WPF.ViewModels
                         {
                             // SpanWidth is checked only under a span method and must fall in (0,
                             // 10000]. Under the cone method any value passes.
-                            if (CalculationMethod == CalculationMethod.Span || Model.CalculationMethod == CalculationMethod.SpanWithSelfWeightOfRock)
+                            if (CalculationMethod == CalculationMethod.OneHalfSpanWedge || Model.CalculationMethod == CalculationMethod.OneThirdSpanBlock)
                             {
                                 if (SpanWidth <= 0)
                                     return $"The Span Width input must be greater than zero.";
@@ -352,7 +352,7 @@ namespace NORBETOR.Mining.RockMechanics.WPF.ViewModels
                         {
                             // ConeDiameter is checked only under the cone method and must fall in
                             // (0, 500].
-                            if (CalculationMethod == CalculationMethod.Cone)
+                            if (CalculationMethod == CalculationMethod.ConeSupport)
                             {
                                 if (ConeDiameter <= 0)
                                     return $"The Intersection Diameter input must be greater than zero.";
@@ -381,7 +381,7 @@ namespace NORBETOR.Mining.RockMechanics.WPF.ViewModels
             if (Model.UnitSystem == UnitSystem.Unknown)
             {
                 Model.UnitSystem = UnitSystem.English;
-                Model.CalculationMethod = CalculationMethod.Span;
+                Model.CalculationMethod = CalculationMethod.OneHalfSpanWedge;
                 Model.RockBulkDensity = 165;
                 Model.SpanWidth = 16;
                 Model.ConeDiameter = 25;

@@ -330,16 +330,16 @@ namespace NORBETOR.Mining.RockMechanics.WPF.ViewModels
                 // In-plane and out-of-plane spacing are validated only for Greenway and CMR. Under
                 // SwayZone they may be zero without error.
                 if (columnName == nameof(OutOfPlaneBoltSpacing) &&
-                    (Parent.Model.CalculationMethod == CalculationMethod.Greenway ||
-                     Parent.Model.CalculationMethod == CalculationMethod.CMR) &&
+                    (Parent.Model.CalculationMethod == CalculationMethod.OneHalfSpanWedge ||
+                     Parent.Model.CalculationMethod == CalculationMethod.OneThirdSpanBlock) &&
                     OutOfPlaneBoltSpacing <= 0)
                 {
                     return
                         $"The Out of Plane Bolt Spacing ({SupportLevelString}) input must be greater than zero.";
                 }
                 if (columnName == nameof(InPlaneBoltSpacing) &&
-                    (Parent.Model.CalculationMethod == CalculationMethod.Greenway ||
-                     Parent.Model.CalculationMethod == CalculationMethod.CMR) &&
+                    (Parent.Model.CalculationMethod == CalculationMethod.OneHalfSpanWedge ||
+                     Parent.Model.CalculationMethod == CalculationMethod.OneThirdSpanBlock) &&
                     InPlaneBoltSpacing <= 0)
                 {
                     return
@@ -348,7 +348,7 @@ namespace NORBETOR.Mining.RockMechanics.WPF.ViewModels
                 // X and Y spacing are validated only for SwayZone. Under other methods they are
                 // accepted at any value, including zero.
                 if (columnName == nameof(XBoltSpacing) &&
-                    Parent.Model.CalculationMethod == CalculationMethod.SwayZone)
+                    Parent.Model.CalculationMethod == CalculationMethod.ConeSupport)
                 {
                     if (XBoltSpacing <= 0)
                     {
@@ -365,7 +365,7 @@ namespace NORBETOR.Mining.RockMechanics.WPF.ViewModels
                     }
                 }
                 if (columnName == nameof(YBoltSpacing) &&
-                    Parent.CalculationMethod == CalculationMethod.SwayZone)
+                    Parent.CalculationMethod == CalculationMethod.ConeSupport)
                 {
                     if (YBoltSpacing <= 0)
                     {

@@ -124,7 +124,7 @@ namespace NORBETOR.Mining.RockMechanics.WPF.ViewModels
                 if (InputParametersViewModel.Model.UnitSystem != value)
                 {
                     SimpleIoc.Default.GetInstance<IRockMechanicsMetricsEngine>().TrackEvent("Unit System Changed - " + value.ToString());
-                    if (value == UnitSystem.Imperial)
+                    if (value == UnitSystem.English)
                     {
                         InputParametersViewModel.Model.ConvertToImperial();
                     }
@@ -144,7 +144,7 @@ namespace NORBETOR.Mining.RockMechanics.WPF.ViewModels
         {
             get
             {
-                return (InputParametersViewModel.Model.UnitSystem == UnitSystem.Imperial) ? "lb/ft³" : "kg/m³";
+                return (InputParametersViewModel.Model.UnitSystem == UnitSystem.English) ? "lb/ft³" : "kg/m³";
             }            
         }
 
@@ -152,7 +152,7 @@ namespace NORBETOR.Mining.RockMechanics.WPF.ViewModels
         {
             get
             {
-                return (InputParametersViewModel.Model.UnitSystem == UnitSystem.Imperial) ? "ft" : "m";
+                return (InputParametersViewModel.Model.UnitSystem == UnitSystem.English) ? "ft" : "m";
             }
         }
 
@@ -160,7 +160,7 @@ namespace NORBETOR.Mining.RockMechanics.WPF.ViewModels
         {
             get
             {
-                return (InputParametersViewModel.Model.UnitSystem == UnitSystem.Imperial) ? "ton" : "kN";
+                return (InputParametersViewModel.Model.UnitSystem == UnitSystem.English) ? "ton" : "kN";
             }
         }
 
@@ -168,7 +168,7 @@ namespace NORBETOR.Mining.RockMechanics.WPF.ViewModels
         {
             get
             {
-                return (InputParametersViewModel.Model.UnitSystem == UnitSystem.Imperial) ? "ton" : "kg";
+                return (InputParametersViewModel.Model.UnitSystem == UnitSystem.English) ? "ton" : "kg";
             }
         }
 
@@ -176,7 +176,7 @@ namespace NORBETOR.Mining.RockMechanics.WPF.ViewModels
         {
             get
             {
-                return (InputParametersViewModel.Model.UnitSystem == UnitSystem.Imperial) ? "ton" : "Tonne";
+                return (InputParametersViewModel.Model.UnitSystem == UnitSystem.English) ? "ton" : "Tonne";
             }
         }
 
@@ -184,7 +184,7 @@ namespace NORBETOR.Mining.RockMechanics.WPF.ViewModels
         {
             get
             {
-                return (InputParametersViewModel.Model.UnitSystem == UnitSystem.Imperial) ? "ton/ft" : "kN/m";
+                return (InputParametersViewModel.Model.UnitSystem == UnitSystem.English) ? "ton/ft" : "kN/m";
             }
         }
 
@@ -192,7 +192,7 @@ namespace NORBETOR.Mining.RockMechanics.WPF.ViewModels
         {
             get
             {
-                return (InputParametersViewModel.Model.UnitSystem == UnitSystem.Imperial) ? "X-position (ft)" : "X-position (m)";
+                return (InputParametersViewModel.Model.UnitSystem == UnitSystem.English) ? "X-position (ft)" : "X-position (m)";
             }
         }
 
@@ -200,7 +200,7 @@ namespace NORBETOR.Mining.RockMechanics.WPF.ViewModels
         {
             get
             {
-                return (InputParametersViewModel.Model.UnitSystem == UnitSystem.Imperial) ? "Y-position (ft)" : "Y-position (m)";
+                return (InputParametersViewModel.Model.UnitSystem == UnitSystem.English) ? "Y-position (ft)" : "Y-position (m)";
             }
         }
 
@@ -208,7 +208,7 @@ namespace NORBETOR.Mining.RockMechanics.WPF.ViewModels
         {
             get
             {
-                return (InputParametersViewModel.Model.UnitSystem == UnitSystem.Imperial) ? "Bond length (ft)" : "Bond length (m)";
+                return (InputParametersViewModel.Model.UnitSystem == UnitSystem.English) ? "Bond length (ft)" : "Bond length (m)";
             }
         }
 
@@ -216,7 +216,7 @@ namespace NORBETOR.Mining.RockMechanics.WPF.ViewModels
         {
             get
             {
-                return (InputParametersViewModel.Model.UnitSystem == UnitSystem.Imperial) ? "Effective bolt support capacity (ton)" : "Effective bolt support capacity (Tonne)";
+                return (InputParametersViewModel.Model.UnitSystem == UnitSystem.English) ? "Effective bolt support capacity (ton)" : "Effective bolt support capacity (Tonne)";
             }
         }
 
@@ -224,7 +224,7 @@ namespace NORBETOR.Mining.RockMechanics.WPF.ViewModels
         {
             get
             {
-                return (InputParametersViewModel.Model.UnitSystem == UnitSystem.Imperial) ? "Width (ft)" : "Width (m)";
+                return (InputParametersViewModel.Model.UnitSystem == UnitSystem.English) ? "Width (ft)" : "Width (m)";
             }
         }
 
@@ -232,7 +232,7 @@ namespace NORBETOR.Mining.RockMechanics.WPF.ViewModels
         {
             get
             {
-                return (InputParametersViewModel.Model.UnitSystem == UnitSystem.Imperial) ? "Height (ft)" : "Height (m)";
+                return (InputParametersViewModel.Model.UnitSystem == UnitSystem.English) ? "Height (ft)" : "Height (m)";
             }
         }
 
@@ -763,7 +763,7 @@ namespace NORBETOR.Mining.RockMechanics.WPF.ViewModels
             this.SensitivityAnalysisViewModel.ErrorMessage = string.Empty;
             // Span12 and Span3Net share SpanOutput; only Intersection3DCone uses ConeOutput, and
             // any other method produces no sensitivity data.
-            if (this.InputParametersViewModel.Model.CalculationMethod == CalculationMethod.Span12 || this.InputParametersViewModel.Model.CalculationMethod == CalculationMethod.Span3Net)
+            if (this.InputParametersViewModel.Model.CalculationMethod == CalculationMethod.OneHalfSpanWedge || this.InputParametersViewModel.Model.CalculationMethod == CalculationMethod.OneThirdSpanBlock)
             {
                 if (this.OutputParametersViewModel.SpanOutput != null)
                 {
@@ -780,7 +780,7 @@ namespace NORBETOR.Mining.RockMechanics.WPF.ViewModels
             }
             else
             {
-                if (this.InputParametersViewModel.Model.CalculationMethod == CalculationMethod.Intersection3DCone && this.OutputParametersViewModel.ConeOutput != null)
+                if (this.InputParametersViewModel.Model.CalculationMethod == CalculationMethod.ConeSupport && this.OutputParametersViewModel.ConeOutput != null)
                 {
                     this.OutputParametersViewModel.ConeOutput.SensitivityAnalysisData = this.OutputParametersViewModel.ConeOutput.CalculateSensitivityAnalysis(this.InputParametersViewModel.Model);
                     SimpleIoc.Default.GetInstance<IRockMechanicsMetricsEngine>().TrackEvent(
@@ -816,15 +816,15 @@ namespace NORBETOR.Mining.RockMechanics.WPF.ViewModels
 
             this.ErrorMessage = string.Empty;
 
-            if (this.InputParametersViewModel.Model.CalculationMethod == CalculationMethod.Span12
-                || this.InputParametersViewModel.Model.CalculationMethod == CalculationMethod.Span3Net)
+            if (this.InputParametersViewModel.Model.CalculationMethod == CalculationMethod.OneHalfSpanWedge
+                || this.InputParametersViewModel.Model.CalculationMethod == CalculationMethod.OneThirdSpanBlock)
             {
                 var spanOutput = new SpanOutput(this.InputParametersViewModel.Model);
                 // A new output view model replaces the old one on each calculation, so outputs
                 // from the other calculation method are dropped.
                 this.OutputParametersViewModel = new OutputParametersViewModel(spanOutput);
             }
-            else if (this.InputParametersViewModel.Model.CalculationMethod == CalculationMethod.Intersection3DCone)
+            else if (this.InputParametersViewModel.Model.CalculationMethod == CalculationMethod.ConeSupport)
             {
                 // 3D Cone Body
                 var coneOutput = new ConeOutput(this.InputParametersViewModel.Model);
@@ -874,7 +874,7 @@ namespace NORBETOR.Mining.RockMechanics.WPF.ViewModels
         private List<KeyValuePair<string, string>> GetOutputErrors()
         {
             var errors = new List<KeyValuePair<string, string>>();
-            if (this.InputParametersViewModel.Model.CalculationMethod == CalculationMethod.Span12 || this.InputParametersViewModel.Model.CalculationMethod == CalculationMethod.Span3Net)
+            if (this.InputParametersViewModel.Model.CalculationMethod == CalculationMethod.OneHalfSpanWedge || this.InputParametersViewModel.Model.CalculationMethod == CalculationMethod.OneThirdSpanBlock)
             {
                  // Example: a layout that yields 3,001 bolts is rejected, while 3,000 is still
                  // accepted.
@@ -888,7 +888,7 @@ namespace NORBETOR.Mining.RockMechanics.WPF.ViewModels
                     errors.Add(new KeyValuePair<string, string>("Output", "Cannot perform calculation based on input parameters."));
                 }
             }
-            else if (this.InputParametersViewModel.Model.CalculationMethod == CalculationMethod.Intersection3DCone)
+            else if (this.InputParametersViewModel.Model.CalculationMethod == CalculationMethod.ConeSupport)
             {
                 // For the cone method a null DataFrames is reported with the bolt-limit message,
                 // while an empty set is reported as an input problem.
@@ -923,7 +923,7 @@ namespace NORBETOR.Mining.RockMechanics.WPF.ViewModels
         /// </summary>
         private void NotifyOutputChanged()
         {
-            if (this.InputParametersViewModel.Model.CalculationMethod == CalculationMethod.Span12 || this.InputParametersViewModel.Model.CalculationMethod == CalculationMethod.Span3Net)
+            if (this.InputParametersViewModel.Model.CalculationMethod == CalculationMethod.OneHalfSpanWedge || this.InputParametersViewModel.Model.CalculationMethod == CalculationMethod.OneThirdSpanBlock)
             {
                 if (this.OutputParametersViewModel.SpanOutput != null)
                 {
@@ -933,7 +933,7 @@ namespace NORBETOR.Mining.RockMechanics.WPF.ViewModels
             }
             else
             {
-                if (this.InputParametersViewModel.Model.CalculationMethod == CalculationMethod.Intersection3DCone && this.OutputParametersViewModel.ConeOutput != null)
+                if (this.InputParametersViewModel.Model.CalculationMethod == CalculationMethod.ConeSupport && this.OutputParametersViewModel.ConeOutput != null)
                 {
                     // A list copy is passed, so the bolt table receives a fixed collection rather
                     // than the DataFrames sequence itself.
@@ -959,7 +959,7 @@ namespace NORBETOR.Mining.RockMechanics.WPF.ViewModels
         {
             // Changing the method changes which sensitivity options apply, so the option list is
             // rebuilt.
-            if (e.PropertyName == nameof(RockMechanicsModel.CalculationMethod))
+            if (e.PropertyName == nameof(InputParameters.CalculationMethod))
             {
                 this.SensitivityAnalysisViewModel.LoadListOptions();
             }
@@ -980,10 +980,10 @@ namespace NORBETOR.Mining.RockMechanics.WPF.ViewModels
 
             // Project name, location, designer and notes are descriptive only, so editing them
             // does not trigger a recalculation.
-            if (e.PropertyName != nameof(RockMechanicsModel.ProjectName)
-                && e.PropertyName != nameof(RockMechanicsModel.Location)
-                && e.PropertyName != nameof(RockMechanicsModel.Designer)
-                && e.PropertyName != nameof(RockMechanicsModel.Notes))
+            if (e.PropertyName != nameof(InputParameters.ProjectName)
+                && e.PropertyName != nameof(InputParameters.Location)
+                && e.PropertyName != nameof(InputParameters.Designer)
+                && e.PropertyName != nameof(InputParameters.Notes))
             {
                 this.Calculate();
             }

@@ -1,7 +1,5 @@
-using Telerik.Windows.Data;
 using System.Linq;
 using NORBETOR.Mining.RockMechanics.Domain.Models;
-using NORBETOR.Mining.Shared.Utilities.Extensions;
 using System;
 using System.Runtime.CompilerServices;
 

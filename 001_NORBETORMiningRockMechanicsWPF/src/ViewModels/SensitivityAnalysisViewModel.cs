@@ -7,7 +7,6 @@ using System.Linq;
 using GalaSoft.MvvmLight.Ioc;
 using NORBETOR.Mining.RockMechanics.Domain.Enums;
 using NORBETOR.Mining.RockMechanics.Domain.Models;
-using NORBETOR.Mining.RockMechanics.Domain.Converters;
 using NORBETOR.Mining.RockMechanics.WPF.Services;
 using System.Dynamic;
 using System.CodeDom;
@@ -576,8 +575,8 @@ namespace NORBETOR.Mining.RockMechanics.WPF.ViewModels
 
             Data.Clear();
 
-            if (input.CalculationMethod == CalculationMethod.Deterministic
-                || input.CalculationMethod == CalculationMethod.Probabilistic)
+            if (input.CalculationMethod == CalculationMethod.OneHalfSpanWedge
+                || input.CalculationMethod == CalculationMethod.OneThirdSpanBlock)
             {
 
                 if (spanOutput == null || spanOutput.SensitivityAnalysisData == null)
@@ -591,7 +590,7 @@ namespace NORBETOR.Mining.RockMechanics.WPF.ViewModels
                     Data.Add(item);
                 }
             }
-            else if (input.CalculationMethod == CalculationMethod.IntersectionSpan)
+            else if (input.CalculationMethod == CalculationMethod.ConeSupport)
             {
                 if (coneOutput == null || coneOutput.SensitivityAnalysisData == null)
                 {
@@ -690,8 +689,8 @@ namespace NORBETOR.Mining.RockMechanics.WPF.ViewModels
             areValuesLoaded = false;
             ListOptions.Clear();
 
-            if (_model.CalculationMethod == CalculationMethod.Deterministic
-                || _model.CalculationMethod == CalculationMethod.Probabilistic)
+            if (_model.CalculationMethod == CalculationMethod.OneHalfSpanWedge
+                || _model.CalculationMethod == CalculationMethod.OneThirdSpanBlock)
             {
                 ListOptions.Add(new ListBoxItem() { Sensitivity = Sensitivity.SpanWidth, Text = "Span width" });
                 ListOptions.Add(new ListBoxItem() { Sensitivity = Sensitivity.BoltLength, Text = "Bolt length" });
@@ -701,7 +700,7 @@ namespace NORBETOR.Mining.RockMechanics.WPF.ViewModels
                 ListOptions.Add(new ListBoxItem() { Sensitivity = Sensitivity.BoltCapacity, Text = "Bolt capacity" });
                 ListOptions.Add(new ListBoxItem() { Sensitivity = Sensitivity.BoltCellGrout, Text = "Bond strength" });
             }
-            else if (_model.CalculationMethod == CalculationMethod.IntersectionSpan)
+            else if (_model.CalculationMethod == CalculationMethod.ConeSupport)
             {
                 ListOptions.Add(new ListBoxItem() { Sensitivity = Sensitivity.IntersectionDiameter, Text = "Intersection diameter" });
                 ListOptions.Add(new ListBoxItem() { Sensitivity = Sensitivity.BoltLength, Text = "Bolt length" });

@@ -1,7 +1,5 @@
 using System.Windows;
 using System.Windows.Controls;
-using Telerik.Windows.Controls.Input;
-using Telerik.Windows.Controls.Primitives;
 
 namespace NORBETOR.Mining.RockMechanics.WPF.Views
 {

@@ -1,8 +1,6 @@
 using System.Windows;
 using System.Windows.Controls;
-using NORBETOR.Mining.RockMechanics.WPF.Models;
 using NORBETOR.Mining.RockMechanics.WPF.ViewModels;
-using NORBETOR.Mining.RockMechanics.WPF.Views.Data;
 
 namespace NORBETOR.Mining.RockMechanics.WPF.Views
 {

@@ -1,4 +1,3 @@
-using NORBETOR.Mining.RockMechanics.WPF.Models;
 using NORBETOR.Mining.RockMechanics.WPF.ViewModels;
 using System.Windows;
 using System.Windows.Controls;

@@ -6,8 +6,6 @@ using System.Windows.Threading;
 using NORBETOR.Mining.RockMechanics.WPF.Services;
 using Telerik.Windows.Controls;
 using NORBETOR.Mining.Shared.WPF.Views;
-using NORBETOR.Mining.Shared.WPF.ViewModels;
-using NORBETOR.Mining.Shared.WPF.Behaviors;
 
 namespace NORBETOR.Mining.RockMechanics.WPF.Views.Dialogs
 {
