@@ -589,7 +589,7 @@ namespace NORBETOR.Mining.RockMechanics.WPF
                 string cone2dChartImage = "";
                 string cone3dChartImage = "";
 
-                if (vm.InputParametersViewModel.CalculationMethod == CalculationMethod.FOR_STATIC_ROCKBOLT || vm.InputParametersViewModel.CalculationMethod == CalculationMethod.FOR_STATIC_CABLEBOLT)
+                if (vm.InputParametersViewModel.CalculationMethod == CalculationMethod.OneHalfSpanWedge || vm.InputParametersViewModel.CalculationMethod == CalculationMethod.OneThirdSpanBlock)
                 {
                     // ground support
                     tabCharts.SelectedItem = groundSupportTab;
@@ -604,7 +604,7 @@ namespace NORBETOR.Mining.RockMechanics.WPF
                         groundSupportChartImage = Convert.ToBase64String(stream.ToArray());
                     }
                 }
-                else if (vm.InputParametersViewModel.CalculationMethod == CalculationMethod.FOR_CONE)
+                else if (vm.InputParametersViewModel.CalculationMethod == CalculationMethod.ConeSupport)
                 {
                     // cone
                     tabCharts.SelectedItem = cone2dTab;
