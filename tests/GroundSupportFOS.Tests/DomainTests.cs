@@ -182,6 +182,11 @@ namespace GroundSupportFOS.Tests
             Assert.Equal(36, output.OutputParameters.First().WedgeWeight.Value, 9);
             Assert.Equal(50 * 0.10197162, output.BoltData.ElementAt(1).BoltSupport, 9);
             Assert.Equal((2 * 100 + 50) * 0.10197162 / 36, output.TotalSafetyFactor, 9);
+
+            // 3.6 m at 0.9 m: the fourth bolt's float step lands a hair past the margin.
+            input.SpanWidth = 3.6;
+            level.InPlaneBoltSpacing = 0.9;
+            Assert.Equal(4, new SpanOutput(input).BoltData.Count());
         }
 
         [Fact]

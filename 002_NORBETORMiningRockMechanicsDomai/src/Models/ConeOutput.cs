@@ -371,8 +371,9 @@ namespace NORBETOR.Mining.RockMechanics.Domain.Models
                 coords =  NpArange(start, end + spacing, spacing);
             }
             // Bolts outside the margin are dropped after generation, which is why both parts run
-            // one spacing past their limits.
-            coords = coords.Where(q => q >= start && q <= end).ToList();
+            // one spacing past their limits; a bolt within a small fraction of the spacing past
+            // either margin counts as inside, so a float step landing a hair past it is kept.
+            coords = coords.Where(q => q >= start - spacing * 1e-4f && q <= end + spacing * 1e-4f).ToList();
             // Recentres the bolts within the margin, so even counts sit symmetrically around the
             // axis; with an offset, bolts are not moved.
             if(offset == 0 && coords.Any())
