@@ -913,6 +913,11 @@ namespace NORBETOR.Mining.RockMechanics.WPF.ViewModels
             // An empty property name tells WPF bindings that every property of the object may have
             // changed.
             this.InputParametersViewModel.RaisePropertyChanged(string.Empty);
+            this.InputParametersViewModel.SupportParametersLevel1ViewModel.RaisePropertyChanged(string.Empty);
+            this.InputParametersViewModel.SupportParametersLevel2ViewModel.RaisePropertyChanged(string.Empty);
+            this.InputParametersViewModel.SupportParametersLevel3ViewModel.RaisePropertyChanged(string.Empty);
+            this.InputParametersViewModel.SupportParametersLevel4ViewModel.RaisePropertyChanged(string.Empty);
+            this.InputParametersViewModel.SupportParametersLevel5ViewModel.RaisePropertyChanged(string.Empty);
             this.SensitivityAnalysisViewModel.RaisePropertyChanged(string.Empty);
             
             this.NotifyOutputChanged();
