@@ -86,6 +86,11 @@ namespace GroundSupportFOS.Tests
             sensitivity.Maximum = sensitivity.Minimum + 1;
             sensitivity.Step = 2;
             Assert.Contains("The range and step values are not valid for calculation.", sensitivity.Error);
+            // With no level left enabled the title names none.
+            model.SupportParametersLevel1.IsEnabled = false;
+            sensitivity.LoadSupportOptions();
+            sensitivity.LoadChartFromModel(model, output, null);
+            Assert.Equal("Bolt capacity, ton", sensitivity.XAxisTitle);
 
             model.CalculationMethod = CalculationMethod.ConeSupport;
             sensitivity.LoadListOptions();

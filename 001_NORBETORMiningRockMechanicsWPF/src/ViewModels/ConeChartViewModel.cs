@@ -126,9 +126,9 @@ namespace NORBETOR.Mining.RockMechanics.WPF.ViewModels
             // Exit if no properties are enabled
             if (!(input.SupportParameters.Any(q => q.IsEnabled)))
             {
-                // On this early exit Points has been replaced by an empty list, but no change is
-                // raised for it or for the scale and axis values. Those properties keep whatever
-                // the previous load set.
+                // On this early exit Points has been replaced by an empty list and announced; the
+                // scale and axis values keep whatever the previous load set.
+                RaisePropertyChanged(nameof(Points));
                 return;
             }
 

@@ -481,11 +481,10 @@ namespace NORBETOR.Mining.RockMechanics.WPF.ViewModels
                 }
                 else try
                 {
-                    // The filename is assigned before reading so that error messages can name it;
-                    // if reading fails, it still points at the file that could not be loaded while
-                    // the previous model stays on screen.
+                    InputParameters input = JsonConvert.DeserializeObject<InputParameters>(File.ReadAllText(filename));
+                    // The filename is taken only once the file has been read, so a failed open
+                    // keeps the previous file as the target of Save.
                     this._currentFilename = filename;
-                    InputParameters input = JsonConvert.DeserializeObject<InputParameters>(File.ReadAllText(this._currentFilename));
                     // LoadModel resets IsDirty, so a file that has just been opened never shows as
                     // modified.
                     this.LoadModel(input);
@@ -494,23 +493,28 @@ namespace NORBETOR.Mining.RockMechanics.WPF.ViewModels
                 }
                 catch (ArgumentException ae)
                 {
-                    SimpleIoc.Default.GetInstance<IDialogService>().ShowError("Error opening file - " + this._currentFilename, "Error", "OK", null);
+                    SimpleIoc.Default.GetInstance<IDialogService>().ShowError("Error opening file - " + filename, "Error", "OK", null);
                     SimpleIoc.Default.GetInstance<IRockMechanicsMetricsEngine>().TrackHandledError(ae);
                 }
                 catch (IOException ioe)
                 {
-                    SimpleIoc.Default.GetInstance<IDialogService>().ShowError("Error opening file - " + this._currentFilename, "Error", "OK", null);
+                    SimpleIoc.Default.GetInstance<IDialogService>().ShowError("Error opening file - " + filename, "Error", "OK", null);
                     SimpleIoc.Default.GetInstance<IRockMechanicsMetricsEngine>().TrackHandledError(ioe);
                 }
                 catch (NotSupportedException nse)
                 {
-                    SimpleIoc.Default.GetInstance<IDialogService>().ShowError("Error opening file - " + this._currentFilename, "Error", "OK", null);
+                    SimpleIoc.Default.GetInstance<IDialogService>().ShowError("Error opening file - " + filename, "Error", "OK", null);
                     SimpleIoc.Default.GetInstance<IRockMechanicsMetricsEngine>().TrackHandledError(nse);
                 }
                 catch (System.Security.SecurityException se)
                 {
-                    SimpleIoc.Default.GetInstance<IDialogService>().ShowError("Error opening file - " + this._currentFilename, "Error", "OK", null);
+                    SimpleIoc.Default.GetInstance<IDialogService>().ShowError("Error opening file - " + filename, "Error", "OK", null);
                     SimpleIoc.Default.GetInstance<IRockMechanicsMetricsEngine>().TrackHandledError(se);
+                }
+                catch (JsonException je)
+                {
+                    SimpleIoc.Default.GetInstance<IDialogService>().ShowError("Error opening file - " + filename, "Error", "OK", null);
+                    SimpleIoc.Default.GetInstance<IRockMechanicsMetricsEngine>().TrackHandledError(je);
                 }
 
                 // update recent projects menu
@@ -518,7 +522,7 @@ namespace NORBETOR.Mining.RockMechanics.WPF.ViewModels
             }
 
             // Reached on every path that raises none of the caught exception types; any other
-            // exception, such as a JSON parse error, leaves IsBusy set.
+            // exception leaves IsBusy set.
             this.IsBusy = false;
         }
 
@@ -529,8 +533,13 @@ namespace NORBETOR.Mining.RockMechanics.WPF.ViewModels
         protected void OpenRecentProject(RecentProject project)
         {
             SimpleIoc.Default.GetInstance<IRockMechanicsMetricsEngine>().TrackEvent("Recent Project Selected");
-            // Goes straight to the path overload, so no save prompt is shown for unsaved changes
-            // here, unlike the Open command.
+            // Asks to save unsaved changes as the Open command does; a failed or cancelled save
+            // keeps the current calculation.
+            if (this.IsDirty && SimpleIoc.Default.GetInstance<IDialogService>().ShowMessage("The current calculation is not saved. Do you want to save before opening another file?", "Save", "Yes", "No", null).Result && !this.SaveFile())
+            {
+                return;
+            }
+
             this.OpenFile(project.Location);
         }
 
@@ -878,7 +887,7 @@ namespace NORBETOR.Mining.RockMechanics.WPF.ViewModels
             {
                  // Example: a layout that yields 3,001 bolts is rejected, while 3,000 is still
                  // accepted.
-                 if (this.OutputParametersViewModel.SpanOutput.BoltData.Count > 3000)
+                 if (this.OutputParametersViewModel.SpanOutput.BoltData?.Count > 3000)
                 {
                     errors.Add(new KeyValuePair<string, string>("Output", "Cannot perform calculation for more than 3,000 bolts. Adjust input parameters to reduce the number of bolts."));
                 }

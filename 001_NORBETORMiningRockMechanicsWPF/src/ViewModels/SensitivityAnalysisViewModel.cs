@@ -624,9 +624,10 @@ namespace NORBETOR.Mining.RockMechanics.WPF.ViewModels
                 string text = selectedItem.Text + ", ";
 
                 if (selectedItem.Sensitivity != Sensitivity.SpanWidth
-                    && selectedItem.Sensitivity != Sensitivity.IntersectionDiameter)
+                    && selectedItem.Sensitivity != Sensitivity.IntersectionDiameter
+                    && SelectedSupportLevel != null)
                 {
-                    // Requires a selected support level; with none enabled this reference is null.
+                    // Names the selected support level; with none enabled there is none to name.
                     text = selectedItem.Text + " (" + SelectedSupportLevel.SupportLevelString + "), ";
                 }
 

@@ -48,12 +48,8 @@ namespace NORBETOR.Mining.RockMechanics.WPF.Views
                 vm.PropertyChanged += Vm_PropertyChanged;
             }
 
-            // Draws only when there was no previous ConeChartViewModel; swapping one view model
-            // for another is left to the next empty-name notification.
-            if (!(e.OldValue is ConeChartViewModel))
-            { 
-                DrawChart();
-            }
+            // Redrawn on every change of view model, so a swapped one is drawn at once.
+            DrawChart();
         }
 
         private void Vm_PropertyChanged(object? sender, PropertyChangedEventArgs e)

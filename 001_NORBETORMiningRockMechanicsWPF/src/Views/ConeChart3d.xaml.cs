@@ -47,12 +47,8 @@ namespace NORBETOR.Mining.RockMechanics.WPF.Views
                 vm.PropertyChanged += Vm_PropertyChanged;
             }
 
-            // Draws only when there was no previous ConeChartViewModel; a swap between two view
-            // models waits for the next blank-name notification.
-            if (!(e.OldValue is ConeChartViewModel))
-            { 
-                DrawChart();
-            }
+            // Redrawn on every change of view model, so a swapped one is drawn at once.
+            DrawChart();
         }
 
         private void Vm_PropertyChanged(object? sender, PropertyChangedEventArgs e)

@@ -41,12 +41,9 @@ namespace NORBETOR.Mining.RockMechanics.WPF.Views
             {
                 vm.PropertyChanged += Vm_PropertyChanged;
             }
-            // The chart is drawn only on the first assignment; swapping one view model for another
-            // keeps the old drawing until the new one raises a change with an empty name.
-            if (oldVM == null)
-            {
-                DrawChart();
-            }
+            // Redrawn on every change of view model, so a swapped or cleared context never keeps
+            // the old drawing.
+            DrawChart();
         }
 
         private void Vm_PropertyChanged(object sender, PropertyChangedEventArgs e)
