@@ -139,6 +139,15 @@ namespace GroundSupportFOS.Tests
 
             input.SensitivityStep = 0;
             Assert.Empty(new ConeOutput(input).CalculateSensitivityAnalysis(input));
+
+            // A spacing sweep from zero: no bolts at zero spacing, then the worked cone.
+            input.SensitivityType = Sensitivity.XBoltSpacing;
+            input.SensitivityMinimum = 0;
+            input.SensitivityMaximum = 1;
+            input.SensitivityStep = 1;
+            var sweep = System.Threading.Tasks.Task.Run(() => new ConeOutput(input).CalculateSensitivityAnalysis(input));
+            Assert.True(sweep.Wait(TimeSpan.FromSeconds(10)));
+            Assert.Equal(new[] { 0, new ConeOutput(Models.Cone()).FactorOfSafety }, sweep.Result.Select(q => (float)q.Y));
         }
 
         [Fact]

@@ -152,9 +152,10 @@ namespace NORBETOR.Mining.RockMechanics.Domain.Models
                 {
                     supportParameters = modified.SupportParametersLevel5;
                 }
-                // Floating steps gather rounding error, so the maximum may be skipped; 0 to 1 in
-                // steps of 0.1 can stop at 0.9.
-                for (double i = modified.SensitivityMinimum; i <= modified.SensitivityMaximum; i += modified.SensitivityStep)
+                // Floating steps gather rounding error, so a value within a small fraction of the
+                // step past the maximum still counts as the maximum; 0.1 to 0.3 in steps of 0.1
+                // ends at 0.3.
+                for (double i = modified.SensitivityMinimum; i <= modified.SensitivityMaximum + modified.SensitivityStep * 1e-4; i += modified.SensitivityStep)
                 {
                     if (modified.SensitivityType == Sensitivity.IntersectionDiameter)
                     {
@@ -396,9 +397,13 @@ namespace NORBETOR.Mining.RockMechanics.Domain.Models
         private static List<float> NpArange(float start, float stop, float step)
         {
             List<float> coords = new List<float>();
+            // A zero step would never move past stop, so it gives no coordinates.
+            if (step == 0)
+            {
+                return coords;
+            }
             if (start < stop)
             {
-                // A zero step never moves past stop, so this loop never ends.
                 for (float i = start; i < stop; i += Math.Abs(step))
                 {
                     coords.Add(i);

@@ -122,7 +122,8 @@ namespace NORBETOR.Mining.RockMechanics.Domain.Models
                 SupportParameters supportParameters = level >= 1 && level <= 5 ? modified.SupportParameters[level - 1] : null;
                 // The scaled sweep keeps the inputs' ratio of out-of-plane to in-plane spacing.
                 double outOfPlaneRatio = supportParameters == null ? 0 : supportParameters.OutOfPlaneBoltSpacing / supportParameters.InPlaneBoltSpacing;
-                for (double i = modified.SensitivityMinimum; i <= modified.SensitivityMaximum; i += modified.SensitivityStep)
+                // As in the cone's sweep, a hair past the maximum from float steps still counts.
+                for (double i = modified.SensitivityMinimum; i <= modified.SensitivityMaximum + modified.SensitivityStep * 1e-4; i += modified.SensitivityStep)
                 {
                     if (modified.SensitivityType == Sensitivity.SpanWidth)
                     {
