@@ -76,8 +76,9 @@ namespace NORBETOR.Mining.Shared.Metrics
         {
             if (MetricsEnabled != true) { return; }
             TimeSpan sessionLength = DateTime.UtcNow - _sessionStart;
-            // Length goes out as minutes in text, e.g. 90 seconds is sent as "1.5".
-            Analytics.TrackEvent("Session Length", new Dictionary<string, string> { { "SessionLength", sessionLength.TotalMinutes.ToString() } });
+            // Length goes out as minutes in text with a point for the decimal whatever the
+            // machine's culture, e.g. 90 seconds is sent as "1.5".
+            Analytics.TrackEvent("Session Length", new Dictionary<string, string> { { "SessionLength", sessionLength.TotalMinutes.ToString(System.Globalization.CultureInfo.InvariantCulture) } });
         }
     }
 }
