@@ -105,7 +105,7 @@ namespace NORBETOR.Mining.RockMechanics.WPF.ViewModels
             }
         }
         /// <summary>
-        /// Gets or sets whether center bolt was forcibly added in Greenway CMR
+        /// Gets or sets whether a bolt is forced onto the centre line
         /// </summary>
         public bool IsForceCenterBolt
         {
@@ -327,8 +327,8 @@ namespace NORBETOR.Mining.RockMechanics.WPF.ViewModels
                     return
                         $"The Bond Strength ({SupportLevelString}) input must be greater than zero.";
                 }
-                // In-plane and out-of-plane spacing are validated only for Greenway and CMR. Under
-                // SwayZone they may be zero without error.
+                // In-plane and out-of-plane spacing are validated only for the two span methods.
+                // Under the cone method they may be zero without error.
                 if (columnName == nameof(OutOfPlaneBoltSpacing) &&
                     (Parent.Model.CalculationMethod == CalculationMethod.OneHalfSpanWedge ||
                      Parent.Model.CalculationMethod == CalculationMethod.OneThirdSpanBlock) &&
@@ -345,8 +345,8 @@ namespace NORBETOR.Mining.RockMechanics.WPF.ViewModels
                     return
                         $"The In Plane Bolt Spacing ({SupportLevelString}) input must be greater than zero.";
                 }
-                // X and Y spacing are validated only for SwayZone. Under other methods they are
-                // accepted at any value, including zero.
+                // X and Y spacing are validated only for the cone method. Under other methods they
+                // are accepted at any value, including zero.
                 if (columnName == nameof(XBoltSpacing) &&
                     Parent.Model.CalculationMethod == CalculationMethod.ConeSupport)
                 {

@@ -770,8 +770,8 @@ namespace NORBETOR.Mining.RockMechanics.WPF.ViewModels
             }
 
             this.SensitivityAnalysisViewModel.ErrorMessage = string.Empty;
-            // Span12 and Span3Net share SpanOutput; only Intersection3DCone uses ConeOutput, and
-            // any other method produces no sensitivity data.
+            // OneHalfSpanWedge and OneThirdSpanBlock share SpanOutput; only ConeSupport uses
+            // ConeOutput, and any other method produces no sensitivity data.
             if (this.InputParametersViewModel.Model.CalculationMethod == CalculationMethod.OneHalfSpanWedge || this.InputParametersViewModel.Model.CalculationMethod == CalculationMethod.OneThirdSpanBlock)
             {
                 if (this.OutputParametersViewModel.SpanOutput != null)
