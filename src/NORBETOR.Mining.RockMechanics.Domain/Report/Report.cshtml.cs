@@ -176,8 +176,7 @@ WriteLiteral(")</th>\r\n                            <td class=\'align-middle tex
 
 WriteLiteral("</td>\r\n                        </tr>\r\n");
 
-                            System.Single w;
-                            System.String empty;
+                            System.String cellText;
                             
                             if (Model.InputParameters.CalculationMethod == Domain.Enums.CalculationMethod.OneHalfSpanWedge || Model.InputParameters.CalculationMethod == Domain.Enums.CalculationMethod.OneThirdSpanBlock)
                             {
@@ -205,15 +204,14 @@ WriteLiteral(")</th>\r\n                                    <td class=\'align-mi
 
                                         if (Model.InputParameters.CalculationMethod == Domain.Enums.CalculationMethod.ConeSupport)
                                         {
-                                            w = Model.ConeOutput.Height;
-                                            empty = w.ToString("f2");
+                                            cellText = Model.ConeOutput.Height.ToString("f2");
                                         }
                                         else
                                         {
-                                            empty = "";
+                                            cellText = "";
                                         }
 
-                                Write(empty);
+                                Write(cellText);
 
 WriteLiteral("</td>\r\n                                </tr>\r\n");
 
@@ -226,14 +224,14 @@ WriteLiteral(")</th>\r\n                                    <td class=\'align-mi
 
                                         if (Model.InputParameters.CalculationMethod == Domain.Enums.CalculationMethod.ConeSupport)
                                         {
-                                            empty = Model.InputParameters.ConeDiameter.ToString("f2");
+                                            cellText = Model.InputParameters.ConeDiameter.ToString("f2");
                                         }
                                         else
                                         {
-                                            empty = "";
+                                            cellText = "";
                                         }
 
-                                Write(empty);
+                                Write(cellText);
 
 WriteLiteral("</td>\r\n                                </tr>\r\n");
 
@@ -744,7 +742,7 @@ WriteLiteral(@")</th>
 ");
 
                                          var orderedBoltData = Model.SpanOutput.BoltData.OrderBy(q => q.SupportLevel).ThenBy(q => q.X).ThenBy(q => q.Y);
-                                        int b = 1;
+                                        int boltNumber = 1;
 
                                         foreach (var d in orderedBoltData)
                                         {
@@ -752,7 +750,7 @@ WriteLiteral(@")</th>
 WriteLiteral(@"                                                <tr>
                                                     <td class=""align-middle text-center"">");
 
-                                                                                Write(b++);
+                                                                                Write(boltNumber++);
 
 WriteLiteral("</td>\r\n                                                    <td class=\'align-middle text-center\'>");
 
@@ -837,7 +835,7 @@ WriteLiteral(@")</th>
 ");
 
                                          var orderedDataFrames = Model.ConeOutput.DataFrames.OrderBy(q => q.SupportLevel).ThenBy(q => q.X).ThenBy(q => q.Y);
-                                        int b = 1;
+                                        int boltNumber = 1;
 
                                         foreach (var d in orderedDataFrames)
                                         {
@@ -845,7 +843,7 @@ WriteLiteral(@")</th>
 WriteLiteral(@"                                                <tr>
                                                     <td class=""align-middle text-center"">");
 
-                                                                                Write(b++);
+                                                                                Write(boltNumber++);
 
 WriteLiteral("</td>\r\n                                                    <td class=\'align-middle text-center\'>");
 
