@@ -274,8 +274,7 @@ namespace NORBETOR.Mining.RockMechanics.Domain.Models
         //    # get dataframe for specific bolt pattern parameters
         public ICollection<BoltData> GetDataframe(ConeBoltPattern boltPattern)
         {
-            List<Tuple<float, float>> circleBoundedCoordinates = new List<Tuple<float, float>>();
-            circleBoundedCoordinates = GetCircleBoundedCoordinates(boltPattern);
+            List<Tuple<float, float>> circleBoundedCoordinates = GetCircleBoundedCoordinates(boltPattern);
             // Layouts with more than 3000 bolts are rejected to limit work.
             if(circleBoundedCoordinates.Count() > 3000)
             {
@@ -303,17 +302,17 @@ namespace NORBETOR.Mining.RockMechanics.Domain.Models
         {
             // Only bolts within the footprint radius less the exclusion distance are kept; with
             // diameter 4 and spacing 1, that radius is 1.5.
-            float exlusionDistance = (float)Math.Min(boltPattern.ExclusionRatio * boltPattern.XSpacing, boltPattern.ExclusionRatio * boltPattern.YSpacing);
-            float radius = (float)boltPattern.Diameter / 2 - exlusionDistance;
+            float exclusionDistance = (float)Math.Min(boltPattern.ExclusionRatio * boltPattern.XSpacing, boltPattern.ExclusionRatio * boltPattern.YSpacing);
+            float radius = (float)boltPattern.Diameter / 2 - exclusionDistance;
             Dictionary<int, List<Tuple<float, float>>> lengthToCoordinates = new Dictionary<int, List<Tuple<float, float>>>();
-            var rectangleBoungingCoords = GetRectangleBoundingCoords(boltPattern);
+            var rectangleBoundingCoords = GetRectangleBoundingCoords(boltPattern);
             List<Tuple<float, float>> coordList = new List<Tuple<float, float>>();
-            List<float> radii = Norm(rectangleBoungingCoords);
-            for (int i = 0; i < rectangleBoungingCoords.Count; i++)
+            List<float> radii = Norm(rectangleBoundingCoords);
+            for (int i = 0; i < rectangleBoundingCoords.Count; i++)
             {
                 if (radii[i] <= radius)
                 {
-                    coordList.Add(rectangleBoungingCoords[i]);
+                    coordList.Add(rectangleBoundingCoords[i]);
                 }
             }
             // The dictionary has only one entry, so this returns coordList.
@@ -328,13 +327,13 @@ namespace NORBETOR.Mining.RockMechanics.Domain.Models
         private List<Tuple<float, float>> GetRectangleBoundingCoords(ConeBoltPattern boltPattern)
         {            
             List<Tuple<float,float>> rectangleBoundingCoords = new List<Tuple<float, float>>();
-            var xy = GetRectangleCoords(boltPattern.XSpacing, boltPattern.ExtentX, boltPattern.ExclusionRatio, boltPattern.OffsetX, boltPattern.CenterX);
-            var yy = GetRectangleCoords(boltPattern.YSpacing, boltPattern.ExtentY, boltPattern.ExclusionRatio, boltPattern.OffsetY, boltPattern.CenterY);
-            for (int i = 0; i < xy.Count; i++)
+            var xCoords = GetRectangleCoords(boltPattern.XSpacing, boltPattern.ExtentX, boltPattern.ExclusionRatio, boltPattern.OffsetX, boltPattern.CenterX);
+            var yCoords = GetRectangleCoords(boltPattern.YSpacing, boltPattern.ExtentY, boltPattern.ExclusionRatio, boltPattern.OffsetY, boltPattern.CenterY);
+            for (int i = 0; i < xCoords.Count; i++)
             {
-                for(int j = 0; j< yy.Count; j++)
+                for(int j = 0; j< yCoords.Count; j++)
                 {
-                    rectangleBoundingCoords.Add(new Tuple<float, float>(xy[i], yy[j]));
+                    rectangleBoundingCoords.Add(new Tuple<float, float>(xCoords[i], yCoords[j]));
                 }
             }
             return rectangleBoundingCoords;
