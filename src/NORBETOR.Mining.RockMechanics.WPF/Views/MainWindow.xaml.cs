@@ -153,13 +153,13 @@ namespace NORBETOR.Mining.RockMechanics.WPF
                         Application.Current.Resources["SurfaceColor"].ToString());
                 FluentPalette.Palette.MouseOverColor =
                     (Color)ColorConverter.ConvertFromString(
-                        Application.Current.Resources["AccentColor"].ToString()); ;
+                        Application.Current.Resources["AccentColor"].ToString());
                 FluentPalette.Palette.MarkerMouseOverColor =
                     (Color)ColorConverter.ConvertFromString(
-                        Application.Current.Resources["OnAccent"].ToString()); ;
+                        Application.Current.Resources["OnAccent"].ToString());
                 FluentPalette.Palette.AccentMouseOverColor =
                     (Color)ColorConverter.ConvertFromString(
-                        Application.Current.Resources["AccentColor"].ToString()); ;
+                        Application.Current.Resources["AccentColor"].ToString());
                 FluentPalette.Palette.MainColor =
                     (Color)ColorConverter.ConvertFromString(
                         Application.Current.Resources["SurfaceColor"].ToString());
@@ -221,7 +221,6 @@ namespace NORBETOR.Mining.RockMechanics.WPF
             // palette are in place when the XAML resources are first resolved.
             LoadDefaultTheme();
             InitializeComponent();
-            var settings = Properties.Settings.Default;
 
             Loaded += MainWindow_Loaded;
 
