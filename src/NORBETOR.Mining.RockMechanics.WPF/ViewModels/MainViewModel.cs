@@ -704,7 +704,7 @@ namespace NORBETOR.Mining.RockMechanics.WPF.ViewModels
         /// <param name="sensitivityAnalysisChartImage">The sensitivity analysis chart image.</param>
         /// <param name="cone2dChartImage">The 2D cone chart image.</param>
         /// <param name="cone3dChartImage">The 3D cone chart image.</param>
-        public void ExportReport(string applicationName, string filename, string groundSupportChartImage, string sensitivityAnalysisChartImage, string cone2dChartImage, string cone3dChartImage, string LengthUnit, string StrengthUnit, string WeightUnit, string DensityUnit, ReportConfig reportConfig, string sensitivityAnalysisType, ICollection<Tuple<double, double>> sensitivityAnalysisData)
+        public void ExportReport(string applicationName, string filename, string groundSupportChartImage, string sensitivityAnalysisChartImage, string cone2dChartImage, string cone3dChartImage, string lengthUnit, string strengthUnit, string weightUnit, string densityUnit, ReportConfig reportConfig, string sensitivityAnalysisType, ICollection<Tuple<double, double>> sensitivityAnalysisData)
         {
             // Opened with append set to false, so an existing file at this path is overwritten,
             // and the text is encoded as UTF-8.
@@ -719,10 +719,10 @@ namespace NORBETOR.Mining.RockMechanics.WPF.ViewModels
                         cone3dChartImage = cone3dChartImage,
                         groundSupportChartImage = groundSupportChartImage,
                         sensitivityAnalysisChartImage = sensitivityAnalysisChartImage,
-                        DensityUnit = DensityUnit,
-                        LengthUnit = LengthUnit,
-                        StrengthUnit = StrengthUnit,
-                        WeightUnit = WeightUnit,
+                        DensityUnit = densityUnit,
+                        LengthUnit = lengthUnit,
+                        StrengthUnit = strengthUnit,
+                        WeightUnit = weightUnit,
                         InputParameters = this.InputParametersViewModel.Model,
                         ReportConfig = reportConfig,
                         SensitivityAnalysisType = sensitivityAnalysisType,
@@ -977,11 +977,7 @@ namespace NORBETOR.Mining.RockMechanics.WPF.ViewModels
             {
                 this.SensitivityAnalysisViewModel.LoadListOptions();
             }
-            else if (e.PropertyName == nameof(SupportParameters.IsEnabled) ||
-                e.PropertyName == nameof(SupportParameters.IsEnabled) ||
-                e.PropertyName == nameof(SupportParameters.IsEnabled) ||
-                e.PropertyName == nameof(SupportParameters.IsEnabled) ||
-                e.PropertyName == nameof(SupportParameters.IsEnabled))
+            else if (e.PropertyName == nameof(SupportParameters.IsEnabled))
             {
                 // Enabling or disabling a support level changes the levels available for
                 // sensitivity analysis.
