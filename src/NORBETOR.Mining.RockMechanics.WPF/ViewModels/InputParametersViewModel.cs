@@ -397,18 +397,18 @@ namespace NORBETOR.Mining.RockMechanics.WPF.ViewModels
                 Model.SupportParametersLevel1.SupportLevel = 1;
                 // The defaults are written in feet. For metric they are divided by 3.2808399 feet
                 // per metre, so an 8 ft bolt becomes about 2.44 m.
-                Model.SupportParametersLevel1.BoltLength = 8 / (Model.UnitSystem == UnitSystem.English ? 1.0 : 3.2808399);
-                Model.SupportParametersLevel1.InPlaneBoltSpacing = 4 / (Model.UnitSystem == UnitSystem.English ? 1.0 : 3.2808399);
-                Model.SupportParametersLevel1.OutOfPlaneBoltSpacing = 4 / (Model.UnitSystem == UnitSystem.English ? 1.0 : 3.2808399);
-                Model.SupportParametersLevel1.XBoltSpacing = 4 / (Model.UnitSystem == UnitSystem.English ? 1.0 : 3.2808399);
-                Model.SupportParametersLevel1.YBoltSpacing = 4 / (Model.UnitSystem == UnitSystem.English ? 1.0 : 3.2808399);
+                Model.SupportParametersLevel1.BoltLength = 8 / (Model.UnitSystem == UnitSystem.English ? 1.0 : InputParameters.lengthConvert);
+                Model.SupportParametersLevel1.InPlaneBoltSpacing = 4 / (Model.UnitSystem == UnitSystem.English ? 1.0 : InputParameters.lengthConvert);
+                Model.SupportParametersLevel1.OutOfPlaneBoltSpacing = 4 / (Model.UnitSystem == UnitSystem.English ? 1.0 : InputParameters.lengthConvert);
+                Model.SupportParametersLevel1.XBoltSpacing = 4 / (Model.UnitSystem == UnitSystem.English ? 1.0 : InputParameters.lengthConvert);
+                Model.SupportParametersLevel1.YBoltSpacing = 4 / (Model.UnitSystem == UnitSystem.English ? 1.0 : InputParameters.lengthConvert);
                 // The capacity default is multiplied by 8.8964432 for metric, so 12 becomes about
                 // 106.8. The chart later scales the maximum capacity by about 0.102, which turns
                 // this into roughly 10.9.
-                Model.SupportParametersLevel1.BoltCapacity = 12 * (Model.UnitSystem == UnitSystem.English ? 1.0 : 8.8964432);
+                Model.SupportParametersLevel1.BoltCapacity = 12 * (Model.UnitSystem == UnitSystem.English ? 1.0 : InputParameters.weightConvert);
                 // For metric the bond strength default is multiplied by about 29.19, so 3 becomes
                 // about 87.6.
-                Model.SupportParametersLevel1.BondStrength = 3 * (Model.UnitSystem == UnitSystem.English ? 1.0 : 29.18780581864368);
+                Model.SupportParametersLevel1.BondStrength = 3 * (Model.UnitSystem == UnitSystem.English ? 1.0 : InputParameters.lengthConvert * InputParameters.weightConvert);
             }
 
             // Support Parameters : Level 2
@@ -416,13 +416,13 @@ namespace NORBETOR.Mining.RockMechanics.WPF.ViewModels
             {
                 Model.SupportParametersLevel2.IsEnabled = false;
                 Model.SupportParametersLevel2.SupportLevel = 2;
-                Model.SupportParametersLevel2.BoltLength = 12 / (Model.UnitSystem == UnitSystem.English ? 1.0 : 3.2808399);
-                Model.SupportParametersLevel2.InPlaneBoltSpacing = 6 / (Model.UnitSystem == UnitSystem.English ? 1.0 : 3.2808399);
-                Model.SupportParametersLevel2.OutOfPlaneBoltSpacing = 6 / (Model.UnitSystem == UnitSystem.English ? 1.0 : 3.2808399);
-                Model.SupportParametersLevel2.XBoltSpacing = 6 / (Model.UnitSystem == UnitSystem.English ? 1.0 : 3.2808399);
-                Model.SupportParametersLevel2.YBoltSpacing = 6 / (Model.UnitSystem == UnitSystem.English ? 1.0 : 3.2808399);
-                Model.SupportParametersLevel2.BoltCapacity = 24 * (Model.UnitSystem == UnitSystem.English ? 1.0 : 8.8964432);
-                Model.SupportParametersLevel2.BondStrength = 4 * (Model.UnitSystem == UnitSystem.English ? 1.0 : 29.18780581864368);
+                Model.SupportParametersLevel2.BoltLength = 12 / (Model.UnitSystem == UnitSystem.English ? 1.0 : InputParameters.lengthConvert);
+                Model.SupportParametersLevel2.InPlaneBoltSpacing = 6 / (Model.UnitSystem == UnitSystem.English ? 1.0 : InputParameters.lengthConvert);
+                Model.SupportParametersLevel2.OutOfPlaneBoltSpacing = 6 / (Model.UnitSystem == UnitSystem.English ? 1.0 : InputParameters.lengthConvert);
+                Model.SupportParametersLevel2.XBoltSpacing = 6 / (Model.UnitSystem == UnitSystem.English ? 1.0 : InputParameters.lengthConvert);
+                Model.SupportParametersLevel2.YBoltSpacing = 6 / (Model.UnitSystem == UnitSystem.English ? 1.0 : InputParameters.lengthConvert);
+                Model.SupportParametersLevel2.BoltCapacity = 24 * (Model.UnitSystem == UnitSystem.English ? 1.0 : InputParameters.weightConvert);
+                Model.SupportParametersLevel2.BondStrength = 4 * (Model.UnitSystem == UnitSystem.English ? 1.0 : InputParameters.lengthConvert * InputParameters.weightConvert);
             }
 
             // Support Parameters : Level 3
@@ -430,13 +430,13 @@ namespace NORBETOR.Mining.RockMechanics.WPF.ViewModels
             {
                 Model.SupportParametersLevel3.IsEnabled = false;
                 Model.SupportParametersLevel3.SupportLevel = 3;
-                Model.SupportParametersLevel3.BoltLength = 10 / (Model.UnitSystem == UnitSystem.English ? 1.0 : 3.2808399);
-                Model.SupportParametersLevel3.InPlaneBoltSpacing = 8 / (Model.UnitSystem == UnitSystem.English ? 1.0 : 3.2808399);
-                Model.SupportParametersLevel3.OutOfPlaneBoltSpacing = 8 / (Model.UnitSystem == UnitSystem.English ? 1.0 : 3.2808399);
-                Model.SupportParametersLevel3.XBoltSpacing = 7 / (Model.UnitSystem == UnitSystem.English ? 1.0 : 3.2808399);
-                Model.SupportParametersLevel3.YBoltSpacing = 7 / (Model.UnitSystem == UnitSystem.English ? 1.0 : 3.2808399);
-                Model.SupportParametersLevel3.BoltCapacity = 26 * (Model.UnitSystem == UnitSystem.English ? 1.0 : 8.8964432);
-                Model.SupportParametersLevel3.BondStrength = 5 * (Model.UnitSystem == UnitSystem.English ? 1.0 : 29.18780581864368);
+                Model.SupportParametersLevel3.BoltLength = 10 / (Model.UnitSystem == UnitSystem.English ? 1.0 : InputParameters.lengthConvert);
+                Model.SupportParametersLevel3.InPlaneBoltSpacing = 8 / (Model.UnitSystem == UnitSystem.English ? 1.0 : InputParameters.lengthConvert);
+                Model.SupportParametersLevel3.OutOfPlaneBoltSpacing = 8 / (Model.UnitSystem == UnitSystem.English ? 1.0 : InputParameters.lengthConvert);
+                Model.SupportParametersLevel3.XBoltSpacing = 7 / (Model.UnitSystem == UnitSystem.English ? 1.0 : InputParameters.lengthConvert);
+                Model.SupportParametersLevel3.YBoltSpacing = 7 / (Model.UnitSystem == UnitSystem.English ? 1.0 : InputParameters.lengthConvert);
+                Model.SupportParametersLevel3.BoltCapacity = 26 * (Model.UnitSystem == UnitSystem.English ? 1.0 : InputParameters.weightConvert);
+                Model.SupportParametersLevel3.BondStrength = 5 * (Model.UnitSystem == UnitSystem.English ? 1.0 : InputParameters.lengthConvert * InputParameters.weightConvert);
             }
 
             // Support Parameters : Level 4
@@ -444,13 +444,13 @@ namespace NORBETOR.Mining.RockMechanics.WPF.ViewModels
             {
                 Model.SupportParametersLevel4.IsEnabled = false;
                 Model.SupportParametersLevel4.SupportLevel = 4;
-                Model.SupportParametersLevel4.BoltLength = 8 / (Model.UnitSystem == UnitSystem.English ? 1.0 : 3.2808399);
-                Model.SupportParametersLevel4.InPlaneBoltSpacing = 8 / (Model.UnitSystem == UnitSystem.English ? 1.0 : 3.2808399);
-                Model.SupportParametersLevel4.OutOfPlaneBoltSpacing = 8 / (Model.UnitSystem == UnitSystem.English ? 1.0 : 3.2808399);
-                Model.SupportParametersLevel4.XBoltSpacing = 8 / (Model.UnitSystem == UnitSystem.English ? 1.0 : 3.2808399);
-                Model.SupportParametersLevel4.YBoltSpacing = 8 / (Model.UnitSystem == UnitSystem.English ? 1.0 : 3.2808399);
-                Model.SupportParametersLevel4.BoltCapacity = 26 * (Model.UnitSystem == UnitSystem.English ? 1.0 : 8.8964432);
-                Model.SupportParametersLevel4.BondStrength = 5 * (Model.UnitSystem == UnitSystem.English ? 1.0 : 29.18780581864368);
+                Model.SupportParametersLevel4.BoltLength = 8 / (Model.UnitSystem == UnitSystem.English ? 1.0 : InputParameters.lengthConvert);
+                Model.SupportParametersLevel4.InPlaneBoltSpacing = 8 / (Model.UnitSystem == UnitSystem.English ? 1.0 : InputParameters.lengthConvert);
+                Model.SupportParametersLevel4.OutOfPlaneBoltSpacing = 8 / (Model.UnitSystem == UnitSystem.English ? 1.0 : InputParameters.lengthConvert);
+                Model.SupportParametersLevel4.XBoltSpacing = 8 / (Model.UnitSystem == UnitSystem.English ? 1.0 : InputParameters.lengthConvert);
+                Model.SupportParametersLevel4.YBoltSpacing = 8 / (Model.UnitSystem == UnitSystem.English ? 1.0 : InputParameters.lengthConvert);
+                Model.SupportParametersLevel4.BoltCapacity = 26 * (Model.UnitSystem == UnitSystem.English ? 1.0 : InputParameters.weightConvert);
+                Model.SupportParametersLevel4.BondStrength = 5 * (Model.UnitSystem == UnitSystem.English ? 1.0 : InputParameters.lengthConvert * InputParameters.weightConvert);
             }
 
             // Support Parameters : Level 5
@@ -458,13 +458,13 @@ namespace NORBETOR.Mining.RockMechanics.WPF.ViewModels
             {
                 Model.SupportParametersLevel5.IsEnabled = false;
                 Model.SupportParametersLevel5.SupportLevel = 5;
-                Model.SupportParametersLevel5.BoltLength = 10 / (Model.UnitSystem == UnitSystem.English ? 1.0 : 3.2808399);
-                Model.SupportParametersLevel5.InPlaneBoltSpacing = 9 / (Model.UnitSystem == UnitSystem.English ? 1.0 : 3.2808399);
-                Model.SupportParametersLevel5.OutOfPlaneBoltSpacing = 9 / (Model.UnitSystem == UnitSystem.English ? 1.0 : 3.2808399);
-                Model.SupportParametersLevel5.XBoltSpacing = 9 / (Model.UnitSystem == UnitSystem.English ? 1.0 : 3.2808399);
-                Model.SupportParametersLevel5.YBoltSpacing = 9 / (Model.UnitSystem == UnitSystem.English ? 1.0 : 3.2808399);
-                Model.SupportParametersLevel5.BoltCapacity = 26 * (Model.UnitSystem == UnitSystem.English ? 1.0 : 8.8964432);
-                Model.SupportParametersLevel5.BondStrength = 5 * (Model.UnitSystem == UnitSystem.English ? 1.0 : 29.18780581864368);
+                Model.SupportParametersLevel5.BoltLength = 10 / (Model.UnitSystem == UnitSystem.English ? 1.0 : InputParameters.lengthConvert);
+                Model.SupportParametersLevel5.InPlaneBoltSpacing = 9 / (Model.UnitSystem == UnitSystem.English ? 1.0 : InputParameters.lengthConvert);
+                Model.SupportParametersLevel5.OutOfPlaneBoltSpacing = 9 / (Model.UnitSystem == UnitSystem.English ? 1.0 : InputParameters.lengthConvert);
+                Model.SupportParametersLevel5.XBoltSpacing = 9 / (Model.UnitSystem == UnitSystem.English ? 1.0 : InputParameters.lengthConvert);
+                Model.SupportParametersLevel5.YBoltSpacing = 9 / (Model.UnitSystem == UnitSystem.English ? 1.0 : InputParameters.lengthConvert);
+                Model.SupportParametersLevel5.BoltCapacity = 26 * (Model.UnitSystem == UnitSystem.English ? 1.0 : InputParameters.weightConvert);
+                Model.SupportParametersLevel5.BondStrength = 5 * (Model.UnitSystem == UnitSystem.English ? 1.0 : InputParameters.lengthConvert * InputParameters.weightConvert);
             }
 
             // Sensitivity Parameters
