@@ -4,7 +4,7 @@ using NORBETOR.Mining.RockMechanics.Domain.Models;
 namespace GroundSupportFOS.Tests
 {
     /// <summary>
-    /// Inputs of the worked examples: the span case and a small cone worked by hand.
+    /// Inputs of the worked examples: the default span case and a small cone worked by hand.
     /// </summary>
     internal static class Models
     {
