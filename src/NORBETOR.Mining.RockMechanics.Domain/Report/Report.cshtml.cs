@@ -176,7 +176,7 @@ WriteLiteral(")</th>\r\n                            <td class=\'align-middle tex
 
 WriteLiteral("</td>\r\n                        </tr>\r\n");
 
-                            System.String cellText;
+                            string cellText;
                             
                             if (Model.InputParameters.CalculationMethod == Domain.Enums.CalculationMethod.OneHalfSpanWedge || Model.InputParameters.CalculationMethod == Domain.Enums.CalculationMethod.OneThirdSpanBlock)
                             {
