@@ -205,7 +205,7 @@ namespace NORBETOR.Mining.RockMechanics.Domain.Models
         /// </summary>
         public float GetExclusionDistance()
         {
-            return BoltPatterns.Min(q => (float)Math.Min(q.ExclusionRatio * q.XSpacing, q.ExclusionRatio * q.YSpacing));
+            return BoltPatterns.Min(q => Math.Min(q.ExclusionRatio * q.XSpacing, q.ExclusionRatio * q.YSpacing));
         }
 
         /// <summary>
@@ -237,7 +237,7 @@ namespace NORBETOR.Mining.RockMechanics.Domain.Models
                 return;
             foreach (var df in dataFrames)
             {
-                df.BondLength = (float)GetLengthAboveCone(df);
+                df.BondLength = GetLengthAboveCone(df);
                 var bondStrength = df.BondLength * df.BondStrength;
                 df.BondStrength = bondStrength;
                 // Support is limited by whichever is weaker, the anchorage or the steel.
@@ -302,7 +302,7 @@ namespace NORBETOR.Mining.RockMechanics.Domain.Models
         {
             // Only bolts within the footprint radius less the exclusion distance are kept; with
             // diameter 4 and spacing 1, that radius is 1.5.
-            float exclusionDistance = (float)Math.Min(boltPattern.ExclusionRatio * boltPattern.XSpacing, boltPattern.ExclusionRatio * boltPattern.YSpacing);
+            float exclusionDistance = Math.Min(boltPattern.ExclusionRatio * boltPattern.XSpacing, boltPattern.ExclusionRatio * boltPattern.YSpacing);
             float radius = (float)boltPattern.Diameter / 2 - exclusionDistance;
             Dictionary<int, List<Tuple<float, float>>> lengthToCoordinates = new Dictionary<int, List<Tuple<float, float>>>();
             var rectangleBoundingCoords = GetRectangleBoundingCoords(boltPattern);
